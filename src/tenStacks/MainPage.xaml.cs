@@ -73,6 +73,7 @@ namespace tenStacks
             gameTimer = new DispatcherTimer();
 
             // sets item indexes to 0
+            stacks[selectedStack].Background = null; // the last game's highlight goes
             selectedStack = 0;
             nextBrick = null;
 
