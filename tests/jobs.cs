@@ -108,8 +108,8 @@ public class jobs
     [Fact]
     public void newBricksAreSmallOnlyWhileTheStackTopsAverageOverFive()
     {
-        for (int i = 1; i <= 10; i++) put(i, 5);
         start();
+        for (int i = 1; i <= 10; i++) put(i, 5);
         play("wait 2000");
         Assert.InRange(waiting().number, 6, 9);
         for (int i = 1; i <= 10; i++) put(i, 9);
