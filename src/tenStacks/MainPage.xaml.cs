@@ -27,7 +27,7 @@ namespace tenStacks
 
         private int playerScore = 0; // stores the players score
         
-        private int playerLevelUpScore = 25; // used to compare with player's score to see if he's eligible to increase level
+        private int playerLevelUpScore = POINTS_PER_LEVEL; // used to compare with player's score to see if he's eligible to increase level
         private int playerLevel = 1; // stores the player's current level
 
         // timer
