@@ -122,9 +122,9 @@ namespace tenStacks
             // resets next brick to a random one
             nextBrick = new brick() { number = num };
 
-            int lc = myRandom.getRandomInt(0, 9); // gets a random stack number to display this brick too
+            int stackIndex = myRandom.getRandomInt(0, 9); // gets a random stack number to display this brick too
 
-            nextBrick.SetValue(Grid.ColumnProperty, lc);
+            nextBrick.SetValue(Grid.ColumnProperty, stackIndex);
             nextBrick.SetValue(Grid.RowProperty, 1);
 
             nextBrick.Width = 45;
@@ -242,12 +242,12 @@ namespace tenStacks
             for (int i = 1; i < stacks.Length; i++)
             {
                 // calculate distances of mouse from stacks centerline (x axis)
-                double lc = Math.Abs(e.GetPosition(stacks[i]).X - (stacks[i].ActualWidth / 2));
+                double stackDist = Math.Abs(e.GetPosition(stacks[i]).X - (stacks[i].ActualWidth / 2));
 
                 // store whichever distance is shorter, and select it
-                if (lc < dist)
+                if (stackDist < dist)
                 {
-                    dist = lc;
+                    dist = stackDist;
                     stackNum = i;
                 }
 
