@@ -197,9 +197,7 @@ namespace tenStacks
             }
 
             // returns an average of stack totals based on the sum of the tops.
-            double avg = (double)sum / (double)numOfStacks;
-
-            return avg;
+            return (double)sum / numOfStacks;
 
         }
 
