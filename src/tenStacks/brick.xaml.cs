@@ -27,17 +27,7 @@ namespace tenStacks
 
         private void paintRandomColor()
         {
-            colors random;
-
-            int color;
-
-            color = myRandom.getRandomInt(0, 5);
-
-            random = (colors)color;
-
-            paintColor(random);
-
-
+            paintColor((colors)myRandom.getRandomInt(0, 5));
         }
 
         // this is the one indicating wether or not a number is flipped.
