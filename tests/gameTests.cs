@@ -9,7 +9,7 @@ using tenStacks;
 using Xunit;
 
 // Each test starts App as the host does and plays it with the host's commands.
-public class jobs
+public class gameTests
 {
     private host h = new host();
 
